@@ -1,0 +1,25 @@
+using System;
+using System.Security.Permissions;
+using TextCompare;
+
+namespace DictationTool.ViewModel
+{
+    /// <summary>
+    /// Saved to .dct files; its members are read back by property, so renaming them breaks older
+    /// files.
+    /// </summary>
+    [Serializable]
+    internal sealed class SaveResult
+    {
+        public SaveResult(string orignal, string dictation, CompareResult compared)
+        {
+            this.OrignalText = orignal;
+            this.DictationText = dictation;
+            this.Compared = compared;
+        }
+
+        public string OrignalText { get; set; }
+        public string DictationText { get; set; }
+        public CompareResult Compared { get; set; }
+    }
+}
