@@ -20,9 +20,9 @@ namespace TextCompare
         /// matching source text.
         /// </summary>
         static Dictionary<Direction, string> styles = new Dictionary<Direction, string>() {
-            { Direction.Down, "<span style='background:#32CD32;color=#000000'>{0}</span>" },
-            { Direction.Right, "<del style='color=#FF0000'>{0}</del>" },
-            { Direction.DownRight, "<span style='color=#000000'>{0}</span>" },
+            { Direction.Down, "<span style='background:#32CD32;color:#000000'>{0}</span>" },
+            { Direction.Right, "<del style='color:#FF0000'>{0}</del>" },
+            { Direction.DownRight, "<span style='color:#000000'>{0}</span>" },
 	    };
 
         public void Write(ITextMatcher textMatcher, IEnumerable<MatchPoint> points)
