@@ -36,7 +36,7 @@ namespace DictationTool.Tests
             Assert.Equal("Hello, ", matcher.GetSourceSubString(0, 3));
             Assert.Equal("word", matcher.GetTargetSubString(4, 4));
             Assert.Equal("world", matcher.GetSourceSubString(4, 4));
-            // Six matched words of 7 + 7: 12 / 14 = 85.7, rounded up.
+            // The split gives 7 units a side (words, punctuation, spaces and empty entries); 6 match: 12 / 14 = 85.7, rounded up.
             Assert.Equal(86, result.CorrectPercent);
         }
 
