@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Text;
 namespace TextCompare
 {
@@ -45,8 +46,8 @@ namespace TextCompare
         private void WriteAll(string source, string target)
         {
             StringBuilder builder = new StringBuilder();
-            builder.AppendFormat(styles[Direction.Right], target);
-            builder.AppendFormat(styles[Direction.Down], source);
+            builder.AppendFormat(styles[Direction.Right], WebUtility.HtmlEncode(target));
+            builder.AppendFormat(styles[Direction.Down], WebUtility.HtmlEncode(source));
             htmlContent = builder.ToString();
         }
 
@@ -60,13 +61,13 @@ namespace TextCompare
                 {
                     case Direction.DownRight:
                         // X and Y are inclusive start and end indexes into the source.
-                        builder.AppendFormat(styles[Direction.DownRight], textMatcher.GetSourceSubString(poi.X, poi.Y));
+                        builder.AppendFormat(styles[Direction.DownRight], WebUtility.HtmlEncode(textMatcher.GetSourceSubString(poi.X, poi.Y)));
                         break;
                     case Direction.Down:
-                        builder.AppendFormat(styles[Direction.Down], textMatcher.GetSourceSubString(poi.X, poi.Y));
+                        builder.AppendFormat(styles[Direction.Down], WebUtility.HtmlEncode(textMatcher.GetSourceSubString(poi.X, poi.Y)));
                         break;
                     case Direction.Right:
-                        builder.AppendFormat(styles[Direction.Right], textMatcher.GetTargetSubString(poi.X, poi.Y));
+                        builder.AppendFormat(styles[Direction.Right], WebUtility.HtmlEncode(textMatcher.GetTargetSubString(poi.X, poi.Y)));
                         break;
                 }
             }

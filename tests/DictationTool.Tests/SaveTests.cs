@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -22,20 +23,21 @@ namespace DictationTool.Tests
         [Fact]
         public void HtmlReportHoldsOriginalAndMarkedDictation()
         {
-            var original = "Hello, world!\nBye.";
-            var typed = "Hello, word!\nBye.";
+            var original = "Hello, world!\nBye <3 & go.";
+            var typed = "Hello, word!\nBye <3 & go.";
             var result = this.compareController.Compare(original, typed, CompareOption.String);
 
             var builder = new HtmlBuilder("Lesson 1");
-            builder.Append("Original", original);
+            builder.Append("Original", WebUtility.HtmlEncode(original));
             var formatter = new HtmlFormatter();
             formatter.Write(this.compareController.TextMatcher(original, typed, result.CompareOption), result.MatchPoints);
             builder.Append("Dictation", formatter.HtmlContent);
             var html = builder.HtmlContent;
 
             Assert.StartsWith("<html><body><h1>Lesson 1</h1>", html);
-            Assert.Contains("<h4>Original</h4><p>Hello, world!<br/>Bye.</p>", html);
+            Assert.Contains("<h4>Original</h4><p>Hello, world!<br/>Bye &lt;3 &amp; go.</p>", html);
             Assert.Contains("<h4>Dictation</h4><p><span style='color:#000000'>Hello, </span><del style='color:#FF0000'>word</del>", html);
+            Assert.Contains("Bye &lt;3 &amp; go.</span></p>", html);
             Assert.EndsWith("</body></html>", html);
         }
 

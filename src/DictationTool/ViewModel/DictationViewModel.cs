@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using MVVMFoundation;
 using System.Diagnostics;
+using System.Net;
 using TextCompare;
 using System.Text;
 
@@ -163,7 +164,7 @@ namespace DictationTool.ViewModel
         {
             HtmlBuilder builder = new HtmlBuilder(title);
 
-            builder.Append("Original", this.OriginalText);
+            builder.Append("Original", WebUtility.HtmlEncode(this.OriginalText));
 
             HtmlFormatter htmlFormatter = new HtmlFormatter();
             // Rebuilds the matcher from the current texts, which must still match those the stored
