@@ -194,9 +194,11 @@ namespace DictationTool.ViewModel
                     MessageBoxImage.Question);
                 if (result == MessageBoxResult.Yes)
                 {
-                    // The save answer is ignored here; the new dictation replaces the old one even
-                    // on Cancel.
-                    this.CheckSave();
+                    // Cancel in the save prompt keeps the current dictation with the new media.
+                    if (this.CheckSave() == MessageBoxResult.Cancel)
+                    {
+                        return;
+                    }
                 }
                 else if (result == MessageBoxResult.No)
                 {
@@ -208,8 +210,8 @@ namespace DictationTool.ViewModel
         }
 
         /// <summary>
-        /// Returns Cancel only when the user cancels; No when nothing needs saving or the user
-        /// declines.
+        /// Returns Cancel when the user cancels the prompt or the save dialog; No when nothing
+        /// needs saving or the user declines.
         /// </summary>
         private MessageBoxResult CheckSave()
         {
@@ -224,8 +226,12 @@ namespace DictationTool.ViewModel
 
                 if (result == MessageBoxResult.Yes)
                 {
-                    // The save dialog may itself be cancelled, and Yes is still returned.
+                    // A cancelled save dialog leaves the dictation unsaved and counts as Cancel.
                     this.SaveFileCommand.Execute(null);
+                    if (!this.DictationViewModel.Saved)
+                    {
+                        return MessageBoxResult.Cancel;
+                    }
                 }
 
                 return result;
