@@ -405,6 +405,8 @@ namespace DictationTool.ViewModel
                         this.StartPosition = mediaElement.Position;
                         this.MediaState = MediaState.Play;
                         this.ShowEnd = false;
+                        // A stop or the media's end stopped the timer.
+                        timer.Start();
                     });
             }
         }
