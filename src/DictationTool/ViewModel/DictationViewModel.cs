@@ -40,6 +40,9 @@ namespace DictationTool.ViewModel
             {
                 this.dictationText = value;
                 this.Saved = false;
+                // The last result's points index the old texts, so it is dropped with its rendering.
+                this.result = null;
+                this.ComparedText = null;
                 this.RaisePropertyChanged("DictationText");
             }
         }
@@ -51,6 +54,9 @@ namespace DictationTool.ViewModel
             {
                 this.originalText = value;
                 this.Saved = false;
+                // The last result's points index the old texts, so it is dropped with its rendering.
+                this.result = null;
+                this.ComparedText = null;
                 this.RaisePropertyChanged("OriginalText");
             }
         }
@@ -167,8 +173,8 @@ namespace DictationTool.ViewModel
             builder.Append("Original", WebUtility.HtmlEncode(this.OriginalText));
 
             HtmlFormatter htmlFormatter = new HtmlFormatter();
-            // Rebuilds the matcher from the current texts, which must still match those the stored
-            // points were computed from.
+            // Rebuilds the matcher from the current texts; editing either text drops the result, so
+            // they are those the stored points were computed from.
             htmlFormatter.Write(compareController.TextMatcher(OriginalText, DictationText, this.result.CompareOption), this.result.MatchPoints);
 
             builder.Append("Dictation", htmlFormatter.HtmlContent);
