@@ -16,8 +16,8 @@ namespace TextCompare
         {
             this.Source = source;
             this.Target = target;
-            this.source = SplitWord.SplictTo(source);
-            this.target = SplitWord.SplictTo(target);
+            this.source = SplitWord.SplitTo(source);
+            this.target = SplitWord.SplitTo(target);
             // Counts are word counts, so a text that splits into no words gives zero and the
             // formatter writes nothing.
             this.SourceCount = this.source.Length;

@@ -7,11 +7,11 @@ namespace DictationTool.Common
     internal static class SplitWord
     {
         /// <summary>
-        /// Spilit content word for compare.
+        /// Split content word for compare.
         /// </summary>
         /// <param name="str">sentence of content</param>
         /// <returns></returns>
-        public static string[] SplictTo(this string str)
+        public static string[] SplitTo(this string str)
         {
             var input = str.Replace("\r\n", "\n");
 

@@ -44,7 +44,7 @@ namespace DictationTool.View
                 if (Math.Abs(clickPosition.X - doubleClickPosition.X) < 4 && Math.Abs(clickPosition.Y - doubleClickPosition.Y) < 4)
                 {
                     // Verify the second click was the same position
-                    this.mainWindow.MaximiceCommand.Execute(null);
+                    this.mainWindow.MaximizeCommand.Execute(null);
                 }
                 // Resets so a third quick click starts a new pair instead of toggling again.
                 firstClickDone = false;

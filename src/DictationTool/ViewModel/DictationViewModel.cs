@@ -220,7 +220,7 @@ namespace DictationTool.ViewModel
         /// Uses Char comparison when the first character of the original takes more than one UTF-8
         /// byte, otherwise String; the original must not be empty.
         /// </summary>
-        private CompareOption GetLanugage()
+        private CompareOption GetLanguage()
         {
             Encoding encoding = Encoding.UTF8;
             var testCharByte = OriginalText.Substring(0, 1);

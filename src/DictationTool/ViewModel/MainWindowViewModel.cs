@@ -121,19 +121,19 @@ namespace DictationTool.ViewModel
             }
         }
 
-        public ICommand MinimiceCommand
+        public ICommand MinimizeCommand
         {
             get
             {
-                return new RelayCommand(this.Minimice);
+                return new RelayCommand(this.Minimize);
             }
         }
 
-        public ICommand MaximiceCommand
+        public ICommand MaximizeCommand
         {
             get
             {
-                return new RelayCommand(this.Maximice);
+                return new RelayCommand(this.Maximize);
             }
         }
 
@@ -250,7 +250,7 @@ namespace DictationTool.ViewModel
 
         }
 
-        private void Minimice()
+        private void Minimize()
         {
             if (Application.Current.MainWindow.WindowState == WindowState.Minimized)
             {
@@ -264,7 +264,7 @@ namespace DictationTool.ViewModel
             }
         }
 
-        private void Maximice()
+        private void Maximize()
         {
             if (Application.Current.MainWindow.WindowState == WindowState.Maximized)
             {

@@ -11,9 +11,9 @@ namespace DictationTool.ViewModel
     [Serializable]
     internal sealed class SaveResult
     {
-        public SaveResult(string orignal, string dictation, CompareResult compared)
+        public SaveResult(string original, string dictation, CompareResult compared)
         {
-            this.OrignalText = orignal;
+            this.OrignalText = original;
             this.DictationText = dictation;
             this.Compared = compared;
         }
