@@ -55,19 +55,19 @@ namespace TextCompare
         {
             StringBuilder builder = new StringBuilder();
             // Points are written in the order given; any other direction adds nothing.
-            foreach (var poi in points)
+            foreach (var point in points)
             {
-                switch (poi.Direction)
+                switch (point.Direction)
                 {
                     case Direction.DownRight:
                         // X and Y are inclusive start and end indexes into the source.
-                        builder.AppendFormat(styles[Direction.DownRight], WebUtility.HtmlEncode(textMatcher.GetSourceSubString(poi.X, poi.Y)));
+                        builder.AppendFormat(styles[Direction.DownRight], WebUtility.HtmlEncode(textMatcher.GetSourceSubString(point.X, point.Y)));
                         break;
                     case Direction.Down:
-                        builder.AppendFormat(styles[Direction.Down], WebUtility.HtmlEncode(textMatcher.GetSourceSubString(poi.X, poi.Y)));
+                        builder.AppendFormat(styles[Direction.Down], WebUtility.HtmlEncode(textMatcher.GetSourceSubString(point.X, point.Y)));
                         break;
                     case Direction.Right:
-                        builder.AppendFormat(styles[Direction.Right], WebUtility.HtmlEncode(textMatcher.GetTargetSubString(poi.X, poi.Y)));
+                        builder.AppendFormat(styles[Direction.Right], WebUtility.HtmlEncode(textMatcher.GetTargetSubString(point.X, point.Y)));
                         break;
                 }
             }

@@ -85,7 +85,7 @@ namespace TextCompare
         /// </summary>
         private List<MatchPoint> CalculateMatchPoint()
         {
-            List<MatchPoint> MaxPoint = new List<MatchPoint>();
+            List<MatchPoint> maxPoints = new List<MatchPoint>();
             // A start point is recorded only when its value is at least 1, so pairs with no match
             // never become start points.
             max = 1;
@@ -105,12 +105,12 @@ namespace TextCompare
                         if (matchPoint[i][j] > max)
                         {
                             max = matchPoint[i][j];
-                            MaxPoint.Clear();
-                            MaxPoint.Add(new MatchPoint(i, j));
+                            maxPoints.Clear();
+                            maxPoints.Add(new MatchPoint(i, j));
                         }
                         else if (matchPoint[i][j] == max)
                         {
-                            MaxPoint.Add(new MatchPoint(i, j));
+                            maxPoints.Add(new MatchPoint(i, j));
                         }
                     }
                     else
@@ -120,7 +120,7 @@ namespace TextCompare
                     }
                 }
             }
-            return MaxPoint;
+            return maxPoints;
         }
 
         /// <summary>
@@ -265,10 +265,9 @@ namespace TextCompare
         /// <summary>
         /// Get the max value of the three.
         /// </summary>
-        private int GetMax(int A, int B, int C)
+        private int GetMax(int a, int b, int c)
         {
-            int ab = Math.Max(A, B);
-            return Math.Max(ab, C);
+            return Math.Max(Math.Max(a, b), c);
         }
 
 

@@ -17,12 +17,12 @@ namespace DictationTool.View
         private bool firstClickDone;
         private Point clickPosition;
         private DateTime lastClick = DateTime.Now;
-        private MainWindowViewModel mainWindow = new MainWindowViewModel();
+        private MainWindowViewModel mainWindowViewModel = new MainWindowViewModel();
         public MainWindowView()
         {
             this.InitializeComponent();
             this.NewTitle.MouseLeftButtonDown += HandleMouseLeftButtonDown;
-            this.DataContext = this.mainWindow;
+            this.DataContext = this.mainWindowViewModel;
         }
 
         private void HandleMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -44,7 +44,7 @@ namespace DictationTool.View
                 if (Math.Abs(clickPosition.X - doubleClickPosition.X) < 4 && Math.Abs(clickPosition.Y - doubleClickPosition.Y) < 4)
                 {
                     // Verify the second click was the same position
-                    this.mainWindow.MaximizeCommand.Execute(null);
+                    this.mainWindowViewModel.MaximizeCommand.Execute(null);
                 }
                 // Resets so a third quick click starts a new pair instead of toggling again.
                 firstClickDone = false;
@@ -64,10 +64,10 @@ namespace DictationTool.View
             switch (e.Key)
             {
                 case Key.F7:
-                    this.mainWindow.MediaPlayerViewModel.PlayPauseCommand.Execute(null);
+                    this.mainWindowViewModel.MediaPlayerViewModel.PlayPauseCommand.Execute(null);
                     break;
                 case Key.F8:
-                    this.mainWindow.MediaPlayerViewModel.EndPointCommand.Execute(null);
+                    this.mainWindowViewModel.MediaPlayerViewModel.EndPointCommand.Execute(null);
                     break;
             }
 

@@ -421,7 +421,7 @@ namespace DictationTool.ViewModel
             // give 60 s.
             var to = TimeSpan.FromSeconds(x * TotalSeconds / width);
             this.CurrentValue = to.TotalSeconds;
-            this.CurrentTime = SetCurrentTime(to);
+            this.CurrentTime = FormatTime(to);
         }
 
         public void HandleSeekTo(double x, double width)
@@ -463,9 +463,9 @@ namespace DictationTool.ViewModel
 
         private void HandleMediaOpened(object sender, RoutedEventArgs e)
         {
-            // SetCurrentTime picks its format from the whole duration, so the current time and the
+            // FormatTime picks its format from the whole duration, so the current time and the
             // total time always share one format.
-            this.TotalTime = SetCurrentTime(mediaElement.NaturalDuration.TimeSpan);
+            this.TotalTime = FormatTime(mediaElement.NaturalDuration.TimeSpan);
             this.TotalSeconds = mediaElement.NaturalDuration.TimeSpan.TotalSeconds;
             this.isLoaded = true;
 
@@ -491,7 +491,7 @@ namespace DictationTool.ViewModel
 	        if (isSeeking)
 		        return;
 
-            this.CurrentTime = SetCurrentTime(mediaElement.Position);
+            this.CurrentTime = FormatTime(mediaElement.Position);
             this.CurrentValue = mediaElement.Position.TotalSeconds;
 
             // Pauses once playback reaches the end marker of a passage.
@@ -505,18 +505,18 @@ namespace DictationTool.ViewModel
         /// Media of up to one hour uses mm:ss and longer media uses hh:mm:ss. For example, 75 s in
         /// a 10-minute file gives "01:15".
         /// </summary>
-        private string SetCurrentTime(TimeSpan time)
+        private string FormatTime(TimeSpan time)
         {
-            string currentTime;
+            string formattedTime;
             if (mediaElement.NaturalDuration.TimeSpan.TotalHours <= 1)
             {
-                currentTime = time.ToString(@"mm\:ss");
+                formattedTime = time.ToString(@"mm\:ss");
             }
             else
             {
-                currentTime = time.ToString(@"hh\:mm\:ss");
+                formattedTime = time.ToString(@"hh\:mm\:ss");
             }
-            return currentTime;
+            return formattedTime;
         }
 
         private void OnLoaded(bool success)
