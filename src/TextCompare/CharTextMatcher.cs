@@ -3,7 +3,6 @@ namespace TextCompare
     class CharTextMatcher : ITextMatcher
     {
         public CharTextMatcher(string source, string target)
-            : base()
         {
             // CRLF is turned into LF so line endings are not counted as differences, and all
             // indexes refer to the normalized text. A null argument throws.

@@ -3,7 +3,7 @@ namespace TextCompare
 {
     class CompareCharControl : ICompareControl
     {
-        public System.Collections.Generic.IEnumerable<MatchPoint> GenerateComparedText(string source, string target)
+        public IEnumerable<MatchPoint> GenerateComparedText(string source, string target)
         {
             return Compare(source, target);
         }

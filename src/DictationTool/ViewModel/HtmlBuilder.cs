@@ -37,7 +37,7 @@ namespace DictationTool.ViewModel
 
         private string GenerateFooter()
         {
-            return string.Format(@"</body></html>");
+            return "</body></html>";
         }
     }
 }

@@ -382,7 +382,7 @@ namespace DictationTool.ViewModel
                         mediaElement.Position = this.StartPosition;
                         this.ShowEnd = true;
                     }
-                    this.MediaState = System.Windows.Controls.MediaState.Play;
+                    this.MediaState = MediaState.Play;
 
                     // The timer must run for the pause at the end marker to happen.
                     if(!timer.IsEnabled)
@@ -455,7 +455,6 @@ namespace DictationTool.ViewModel
             
             mediaElement.Position = new TimeSpan();
             this.CurrentTime = "00:00";
-            this.TotalTime = this.TotalTime;
             this.CurrentValue = 0;
             this.ShowStart = false;
             this.ShowEnd = false;
