@@ -1,6 +1,5 @@
 using System.Text;
 using System;
-using System.Linq;
 
 namespace DictationTool.Common
 {

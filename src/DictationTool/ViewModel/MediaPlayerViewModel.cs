@@ -4,10 +4,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.IO;
 using System.Windows.Threading;
-using System.Windows.Media.Effects;
 
 using Microsoft.Win32;
-using System.Windows.Media.Animation;
 using MVVMFoundation;
 
 namespace DictationTool.ViewModel
