@@ -223,9 +223,9 @@ namespace DictationTool.ViewModel
         private CompareOption GetLanguage()
         {
             Encoding encoding = Encoding.UTF8;
-            var testCharByte = OriginalText.Substring(0, 1);
-            byte[] encodedBytes = encoding.GetBytes(testCharByte);
-            if (testCharByte.Length != encodedBytes.Length)
+            var firstChar = OriginalText.Substring(0, 1);
+            byte[] encodedBytes = encoding.GetBytes(firstChar);
+            if (firstChar.Length != encodedBytes.Length)
             {
                 return CompareOption.Char;
             }
